@@ -1,0 +1,42 @@
+using Android.Content;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace pritevel.Droid
+{
+    public class pritevelWebViewRenderer : WebViewRenderer
+    {
+        NativeWebView webView;
+
+        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        {
+            base.OnElementChanged(e);
+
+            // The native view is created once and kept if the element changes.
+            if (webView == null && Element != null)
+                webView = new NativeWebView(Context);
+
+            SetControl();
+        }
+
+        /// <summary>
+        /// Url sources go through NativeWebView.LoadUrl and its host check. Html sources are shown
+        /// as given, and their BaseUrl is not passed on.
+        /// </summary>
+        void SetControl()
+        {
+            SetNativeControl(webView);
+
+            var urlSource = Element.Source as UrlWebViewSource;
+
+            var htmlSource = Element.Source as HtmlWebViewSource;
+
+            if (urlSource != null && urlSource.Url != null)
+                webView.LoadUrl(urlSource.Url);
+
+            else if (htmlSource != null && htmlSource.Html != null)
+                webView.LoadData(htmlSource.Html, "text/html", "utf-8");
+        }
+    }
+}
