@@ -144,15 +144,15 @@ namespace pritevel.Droid
         /// </summary>
         public override async void PostUrl(string url, byte[] postData)
         {
+            if (string.IsNullOrEmpty(url))
+                return;
+
             if (MainHostName == new Uri(url).Host)
             {
-                if (string.IsNullOrEmpty(url))
-                    return;
-
                 var defaultPage = Application.Current as App;
 
-                // Only the root page of the stack is flagged as loading.
-                var loadingPage = defaultPage.Navigation.Navigation.NavigationStack.FirstOrDefault() as MainWebPage;
+                // The page on screen is flagged as loading.
+                var loadingPage = defaultPage.Navigation.Navigation.NavigationStack.LastOrDefault() as MainWebPage;
 
                 if (loadingPage != null)
                     loadingPage.IsLoading = true;

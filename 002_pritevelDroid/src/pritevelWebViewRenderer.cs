@@ -3,6 +3,8 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(pritevel.pritevelWebView), typeof(pritevel.Droid.pritevelWebViewRenderer))]
+
 namespace pritevel.Droid
 {
     public class pritevelWebViewRenderer : WebViewRenderer
@@ -22,7 +24,7 @@ namespace pritevel.Droid
 
         /// <summary>
         /// Url sources go through NativeWebView.LoadUrl and its host check. Html sources are shown
-        /// as given, and their BaseUrl is not passed on.
+        /// against their BaseUrl, so that relative links resolve.
         /// </summary>
         void SetControl()
         {
@@ -36,7 +38,7 @@ namespace pritevel.Droid
                 webView.LoadUrl(urlSource.Url);
 
             else if (htmlSource != null && htmlSource.Html != null)
-                webView.LoadData(htmlSource.Html, "text/html", "utf-8");
+                webView.LoadDataWithBaseURL(htmlSource.BaseUrl, htmlSource.Html, "text/html", "utf-8", null);
         }
     }
 }

@@ -127,6 +127,27 @@ namespace pritevel.ViewModels
 
             }
         }
+        /// <summary>
+        /// ClientGetAsync with IsLoading set meanwhile; a failure alerts and gives null.
+        /// </summary>
+        protected async Task<T> LoadAsync<T>(string url, string what) where T : class
+        {
+            IsLoading = true;
+            try
+            {
+                return await ClientGetAsync<T>(url);
+            }
+            catch (Exception)
+            {
+                await DisplayAlertAsync("Fast Boost", $"An error occured during {what} loading.", "OK");
+                return null;
+            }
+            finally
+            {
+                IsLoading = false;
+            }
+        }
+
         public virtual void OnStart() { }
         /// <summary>
         /// OnStart runs once per view model instance, on its first appearance only.

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace pritevel.Pages
+{
+    public partial class NativeAddAccountPage : ContentPage
+    {
+        public NativeAddAccountPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace pritevel
+{
+    public partial class PurchaseTipsPage : ContentPage
+    {
+        public PurchaseTipsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
