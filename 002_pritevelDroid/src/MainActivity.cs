@@ -61,7 +61,7 @@ namespace pritevel.Droid
 
         void InitRealm()
         {
-            var realm = Realms.Realm.GetInstance(new Realms.RealmConfiguration(null, true));
+            using var realm = Realms.Realm.GetInstance(new Realms.RealmConfiguration(null, true));
         }
 
     }

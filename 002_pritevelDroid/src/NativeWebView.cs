@@ -196,7 +196,7 @@ namespace pritevel.Droid
                 }
                 catch (Exception)
                 {
-                    
+                    await defaultPage.MainPage.DisplayAlert("Fast Boost", "An error occured during page loading.", "OK");
                 }
 
                 // 刷新导航栈页

@@ -19,7 +19,9 @@ namespace pritevel.Droid
             if (webView == null && Element != null)
                 webView = new NativeWebView(Context);
 
-            SetControl();
+            // A disposed renderer gets no new element and has nothing to show.
+            if (Element != null)
+                SetControl();
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Realms
         public string DatabasePath { get; }
     }
 
-    public class Realm
+    public class Realm : IDisposable
     {
         readonly string connection;
 
@@ -46,5 +46,7 @@ namespace Realms
                 db.GetCollection<T>().Insert(obj);
             return obj;
         }
+
+        public void Dispose() { }
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace pritevel.Droid
@@ -12,6 +13,14 @@ namespace pritevel.Droid
         {
             Assert.Contains("Real followers for your accounts.", WebViewOf(Home).Data);
             Assert.Equal(new[] { "Topics", "Boost" }, Home.ToolbarItems.Select(item => item.Text));
+        }
+
+        [Fact]
+        public void RendererOutlivesItsElement()
+        {
+            var renderer = Platform.GetRenderer(Home.Descendants().OfType<WebView>().Single());
+            renderer.SetElement(null);
+            Assert.NotNull(renderer.Control);
         }
 
         [Fact]

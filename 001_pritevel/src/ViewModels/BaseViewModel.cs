@@ -66,8 +66,8 @@ namespace pritevel.ViewModels
 
         protected async Task<T> ClientGetAsync<T>(string url) where T : class
         {
-            // Each call builds its own HttpClient on the native message handler.
-            var httpClient = new HttpClient(new NativeMessageHandler());
+            // Each call builds, and then disposes, its own HttpClient on the native message handler.
+            using var httpClient = new HttpClient(new NativeMessageHandler());
             var ServiceProvider = DependencyService.Get<IpritevelService>();
             // TrimEnd keeps the join to a single slash: "api/" with "orders" gives "api/orders".
             var Uri = $"{App.MainUrl.TrimEnd('/')}/{url}";
@@ -83,6 +83,8 @@ namespace pritevel.ViewModels
 
             var isSuccessStatusCode = response.IsSuccessStatusCode;
 
+            response.EnsureSuccessStatusCode();
+
             var encryptedBytes = await response.Content.ReadAsByteArrayAsync();
             // Responses are decrypted with the same App.MasterKey that ClientPostAsync uses to
             // encrypt requests.
@@ -97,7 +99,7 @@ namespace pritevel.ViewModels
         {
             {
                 var ServiceProvider = DependencyService.Get<IpritevelService>();
-                var httpClient = new HttpClient(new NativeMessageHandler());
+                using var httpClient = new HttpClient(new NativeMessageHandler());
                 var Uri = $"{App.MainUrl.TrimEnd('/')}/{url}";
 
                 httpClient.DefaultRequestHeaders.TryAddWithoutValidation("user-agent", ServiceProvider.PackageName);
