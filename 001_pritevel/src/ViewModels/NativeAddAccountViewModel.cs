@@ -27,7 +27,7 @@ namespace pritevel.ViewModels
                 await DisplayAlertAsync("Fast Boost", "Please enter a username.", "OK");
                 return;
             }
-            var realm = Realm.GetInstance(new RealmConfiguration(null, true));
+            using var realm = Realm.GetInstance(new RealmConfiguration(null, true));
             realm.Write(() => realm.Add(new ProductAccount { Username = Username, ProductGroup = product.ProductId, AddedOn = DateTimeOffset.Now }));
             await Navigation.PopAsync();
         });
