@@ -20,20 +20,20 @@ namespace pritevel.Droid
         {
             var nativeView = view as NativeWebView;
 
-            var defaultPage = Application.Current as App;
+            var app = Application.Current as App;
 
             if (nativeView != null && url != null && NativeWebView.MainHostName == new Uri(url).Host)
             {
                 if (IsPurchaseUrl(url))
                 {
-                    defaultPage.PurchaseFromUrl(url);
+                    app.PurchaseFromUrl(url);
 
                     // Halts the current load so the view stays on its page after the hand-off.
                     nativeView.StopLoading();
                 }
                 else if (IsStoreUrl(url))
                 {
-                    defaultPage.OpenStoreFromUrl(url);
+                    app.OpenStoreFromUrl(url);
 
                     nativeView.StopLoading();
                 }
@@ -64,7 +64,7 @@ namespace pritevel.Droid
         /// </summary>
         async void NavigateToNewPage(string url)
         {
-            var pageToBulkUse = Application.Current as App;
+            var app = Application.Current as App;
 
             var newPage = new MainWebPage
             {
@@ -72,7 +72,7 @@ namespace pritevel.Droid
                 CurrentWebSource = url
             };
 
-            await pageToBulkUse.Navigation.PushAsync(newPage);
+            await app.Navigation.PushAsync(newPage);
         }
 
     }

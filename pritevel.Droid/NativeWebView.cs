@@ -81,7 +81,7 @@ namespace pritevel.Droid
             if (string.IsNullOrEmpty(url))
                 return;
 
-            var defaultPage = Application.Current as App;
+            var app = Application.Current as App;
 
             try
             {
@@ -118,7 +118,7 @@ namespace pritevel.Droid
             }
 
             // 刷新导航栈页
-            foreach (var page in defaultPage.Navigation.Navigation.NavigationStack)
+            foreach (var page in app.Navigation.Navigation.NavigationStack)
                 if (page is MainWebPage)
                     (page as MainWebPage).IsLoading = false;
         }
@@ -149,10 +149,10 @@ namespace pritevel.Droid
 
             if (MainHostName == new Uri(url).Host)
             {
-                var defaultPage = Application.Current as App;
+                var app = Application.Current as App;
 
                 // The page on screen is flagged as loading.
-                var loadingPage = defaultPage.Navigation.Navigation.NavigationStack.LastOrDefault() as MainWebPage;
+                var loadingPage = app.Navigation.Navigation.NavigationStack.LastOrDefault() as MainWebPage;
 
                 if (loadingPage != null)
                     loadingPage.IsLoading = true;
@@ -166,9 +166,9 @@ namespace pritevel.Droid
                         httpClient.DefaultRequestHeaders.TryAddWithoutValidation("os", OS);
                         httpClient.DefaultRequestHeaders.TryAddWithoutValidation("device-identifier", DeviceIdentifier);
 
-                        var encryptedPostDate = Crypto.Encrypt(postData, App.MasterKey);
+                        var encryptedPostData = Crypto.Encrypt(postData, App.MasterKey);
 
-                        var result = await httpClient.PostAsync(url, new System.Net.Http.ByteArrayContent(encryptedPostDate));
+                        var result = await httpClient.PostAsync(url, new System.Net.Http.ByteArrayContent(encryptedPostData));
 
                         if (result.IsSuccessStatusCode)
                         {
@@ -184,7 +184,7 @@ namespace pritevel.Droid
                                 IsLoading = true
                             };
 
-                            await defaultPage.Navigation.PushAsync(newPage);
+                            await app.Navigation.PushAsync(newPage);
                         }
                         else
                         {
@@ -196,11 +196,11 @@ namespace pritevel.Droid
                 }
                 catch (Exception)
                 {
-                    await defaultPage.MainPage.DisplayAlert("Fast Boost", "An error occured during page loading.", "OK");
+                    await app.MainPage.DisplayAlert("Fast Boost", "An error occured during page loading.", "OK");
                 }
 
                 // 刷新导航栈页
-                foreach (var page in defaultPage.Navigation.Navigation.NavigationStack)
+                foreach (var page in app.Navigation.Navigation.NavigationStack)
                     if (page is MainWebPage)
                         (page as MainWebPage).IsLoading = false;
             }
