@@ -81,8 +81,6 @@ namespace pritevel.ViewModels
 
             var response = await httpClient.GetAsync(Uri);
 
-            var isSuccessStatusCode = response.IsSuccessStatusCode;
-
             response.EnsureSuccessStatusCode();
 
             var encryptedBytes = await response.Content.ReadAsByteArrayAsync();
@@ -97,37 +95,32 @@ namespace pritevel.ViewModels
             where TRequest : class
             where TResult : class
         {
-            {
-                var ServiceProvider = DependencyService.Get<IpritevelService>();
-                using var httpClient = new HttpClient(new NativeMessageHandler());
-                var Uri = $"{App.MainUrl.TrimEnd('/')}/{url}";
+            var ServiceProvider = DependencyService.Get<IpritevelService>();
+            using var httpClient = new HttpClient(new NativeMessageHandler());
+            var Uri = $"{App.MainUrl.TrimEnd('/')}/{url}";
 
-                httpClient.DefaultRequestHeaders.TryAddWithoutValidation("user-agent", ServiceProvider.PackageName);
-                httpClient.DefaultRequestHeaders.TryAddWithoutValidation("os", App.OS);
-                httpClient.DefaultRequestHeaders.TryAddWithoutValidation("device-identifier", ServiceProvider.DeviceIdentifier);
-                httpClient.DefaultRequestHeaders.TryAddWithoutValidation("client-version", 3.ToString());
+            httpClient.DefaultRequestHeaders.TryAddWithoutValidation("user-agent", ServiceProvider.PackageName);
+            httpClient.DefaultRequestHeaders.TryAddWithoutValidation("os", App.OS);
+            httpClient.DefaultRequestHeaders.TryAddWithoutValidation("device-identifier", ServiceProvider.DeviceIdentifier);
+            httpClient.DefaultRequestHeaders.TryAddWithoutValidation("client-version", 3.ToString());
 
-                // JSON serialize a C# object
-                var json = JsonConvert.SerializeObject(request);
-                // Encrypt the JSON data
-                var encryptedBytes = Crypto.Encrypt(Encoding.UTF8.GetBytes(json), App.MasterKey);
+            // JSON serialize a C# object
+            var json = JsonConvert.SerializeObject(request);
+            // Encrypt the JSON data
+            var encryptedBytes = Crypto.Encrypt(Encoding.UTF8.GetBytes(json), App.MasterKey);
 
-                // Send a request to server
-                var response = await httpClient.PostAsync(Uri, new ByteArrayContent(encryptedBytes));
+            // Send a request to server
+            var response = await httpClient.PostAsync(Uri, new ByteArrayContent(encryptedBytes));
 
-                var isSuccessStatusCode = response.IsSuccessStatusCode;
+            // Throws HttpRequestException on a non-success status, so only success bodies
+            // reach decryption.
+            response.EnsureSuccessStatusCode();
 
-                // Throws HttpRequestException on a non-success status, so only success bodies
-                // reach decryption.
-                response.EnsureSuccessStatusCode();
+            var responseEncryptedBytes = await response.Content.ReadAsByteArrayAsync();
+            var responseRawBytes = Crypto.Decrypt(responseEncryptedBytes, App.MasterKey);
 
-                var responseEncryptedBytes = await response.Content.ReadAsByteArrayAsync();
-                var responseRawBytes = Crypto.Decrypt(responseEncryptedBytes, App.MasterKey);
-
-                var result = JsonConvert.DeserializeObject<TResult>(Encoding.UTF8.GetString(responseRawBytes, 0, responseRawBytes.Length));
-                return result;
-
-            }
+            var result = JsonConvert.DeserializeObject<TResult>(Encoding.UTF8.GetString(responseRawBytes, 0, responseRawBytes.Length));
+            return result;
         }
         /// <summary>
         /// ClientGetAsync with IsLoading set meanwhile; a failure alerts and gives null.

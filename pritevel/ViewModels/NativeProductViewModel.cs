@@ -85,7 +85,7 @@ namespace pritevel.ViewModels
                         }
 
                         await Navigation.PushAsync(content);
-                    };
+                    }
 
 
                 });

@@ -97,7 +97,7 @@ namespace pritevel.ViewModels
                     {
                         await Navigation.PushAsync(new NativeProductPage(){BindingContext = new NativeProductViewModel(account, SelectedProduct)});
 
-                    };
+                    }
 
 
                 });
